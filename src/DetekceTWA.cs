@@ -264,8 +264,8 @@ namespace DetekceTWA
 			if (save[11] == 1) WindowState = FormWindowState.Maximized;
 			else
 			{
-				Width = save[12];
-				Height = save[13];
+				if (save[12] > 0) Width = save[12];
+				if (save[13] > 0) Height = save[13];
 			}
 			pocatek1.Value = save[7];
 			pocatek2.Value = save[8];
@@ -1834,6 +1834,7 @@ namespace DetekceTWA
 		private void vypocetTF(Collection<int> pozice)
 		{
 			int i = 0;
+			tepováfrekvence = 0;
 			if (pozice.Count > 60)
 			{
 				while (i < 60)
@@ -2551,7 +2552,7 @@ namespace DetekceTWA
 		} 
 		/// <summary>
 		/// Computes MSM for all 13 window lengths and stores them so the track bar can switch
-		/// without recomputation. In ideal mode it fills columns 128..254 from the template instead
+		/// without recomputation. In ideal mode it fills columns 128..255 from the template instead
 		/// of the measured half.
 		/// </summary>
 		private void PametValt2(float[,] poleT)
@@ -2584,7 +2585,7 @@ namespace DetekceTWA
 				}
 				else
 				{
-					for (int i = 128; i < 255; i++)
+					for (int i = 128; i < 256; i++)
 					{
 						poleValt2[delka, i] = Valt2[i];
 					}
