@@ -111,5 +111,248 @@ namespace DetekceTWA.Tests
 			using (var f = new MainForm())
 				Assert.Equal(new System.Drawing.Size(1100, 700), f.Size);
 		}
+
+		[Fact]
+		public void HeaderIsListedAndSetsTheSamplingRate()
+		{
+			using (var f = Open(Recording("rec")))
+			{
+				string text = Get<RichTextBox>(f, "richUdajeZhlavicky").Text;
+				Assert.Contains("Jana Nováková", text);
+				Assert.Contains("(žena)", text);
+				Assert.Contains("1960 (" + (DateTime.Today.Year - 1960) + ")", text);
+				Assert.Contains("250Hz", text);
+				Assert.Equal("250", Get<ComboBox>(f, "fvz1").Text);
+			}
+			using (var f = Open(Recording("man", header: "500\n1\nM\nJan\n\n")))
+			{
+				string text = Get<RichTextBox>(f, "richUdajeZhlavicky").Text;
+				Assert.Contains("(muž)", text);
+				Assert.DoesNotContain("Ročník", text);
+				Assert.Equal("500", Get<ComboBox>(f, "fvz1").Text);
+			}
+		}
+
+		[Fact]
+		public void WithoutHeaderTheSamplingRateIsChosenByHand()
+		{
+			using (var f = Open(Recording("rec", header: null)))
+			{
+				var fvz1 = Get<ComboBox>(f, "fvz1");
+				Assert.True(fvz1.Visible);
+				f.startQRS();
+				Assert.Equal("Není zadaná vzorkovací frekvence!", Status(f));
+				fvz1.SelectedIndex = 0;
+				Assert.StartsWith("Počet detekovaných QRS je: 150", Status(f));
+			}
+		}
+
+		[Fact]
+		public void DetStTFindsTheTPeaksOf128Beats()
+		{
+			using (var f = Open(Recording("rec")))
+			{
+				f.detekceSTcel();
+				Assert.StartsWith("Nelze provádět detekci S-T", Status(f));
+				f.startQRS();
+				f.detekceSTcel();
+				var r = Get<Collection<int>>(f, "pozice2");
+				var t = Get<Collection<int>>(f, "poziceST");
+				Assert.Equal(128, t.Count);
+				for (int i = 0; i < 128; i++)
+					Assert.InRange(t[i] - r[i], 58, 62);
+			}
+			using (var f = Open(Recording("short", beats: 100)))
+			{
+				f.startQRS();
+				f.detekceSTcel();
+				Assert.Equal("Signál není vhodny pro detekci TWA", Status(f));
+			}
+		}
+
+		[Fact]
+		public void ManualStartBeginsTheBlockAfterTheClickedPoint()
+		{
+			using (var f = Open(Recording("rec")))
+			{
+				f.startQRS();
+				Click(f, "rucne_Click");
+				Call(f, "panel1_MouseDown", f, new MouseEventArgs(MouseButtons.Left, 1, 900, 100, 0));
+				f.detekceSTcel();
+				var r = Get<Collection<int>>(f, "pozice2");
+				Assert.InRange(r[0], 900, 1100);
+				Assert.Equal(128, Get<Collection<int>>(f, "poziceST").Count);
+			}
+		}
+
+		[Fact]
+		public void DetekceTwaMeasuresAlternansSpectrallyAndByMsm()
+		{
+			using (var f = Spectrum(Recording("alt", alternans: 0.02), msm: true))
+			{
+				Assert.True(Get<double>(f, "k") > 40);
+				var msm = Get<double[,]>(f, "poleValt2");
+				for (int row = 0; row < 22; row++)
+				{
+					double sum = 0;
+					for (int i = 0; i < 128; i++) sum += msm[row, i];
+					Assert.Equal(row < 13, sum > 0);
+				}
+				Get<TrackBar>(f, "trackBar1").Value = 4;
+				Click(f, "trackBar1_Scroll");
+				Assert.Contains("MSM - délka okna: 8", Status(f));
+			}
+			using (var f = Spectrum(Recording("rec"), msm: false))
+				Assert.True(Get<double>(f, "k") < 1);
+		}
+
+		[Fact]
+		public void SpustitDetekceTwaRunsEveryStep()
+		{
+			using (var f = Open(Recording("alt", alternans: 0.02)))
+			{
+				Get<ToolStripMenuItem>(f, "ModSpekt").Checked = false;
+				Click(f, "toolStripMenuItem12_Click");
+				Assert.Equal(128, Get<Collection<int>>(f, "poziceST").Count);
+				Assert.True(Get<bool>(f, "spektrum"));
+				Assert.True(Get<double>(f, "k") > 40);
+			}
+		}
+
+		[Fact]
+		public void SimulationAddsAlternans()
+		{
+			using (var f = Spectrum(Recording("rec"), msm: false))
+			{
+				double plain = Get<double>(f, "ValtSpekt");
+				Click(f, "toolStripTrvala_Click");
+				Assert.True(Get<double>(f, "ValtSpekt") > plain + 1);
+			}
+			using (var f = Open(Recording("rec")))
+			{
+				var ideal = Get<ToolStripMenuItem>(f, "idealprůb");
+				ideal.Checked = true;
+				Click(f, "idealprůb_Click");
+				f.startQRS();
+				f.detekceSTcel();
+				Click(f, "spektral_Click");
+				Get<NumericUpDown>(f, "pocatek1").Value = 90;
+				Get<NumericUpDown>(f, "delka1").Value = 37;
+				Click(f, "buttonOk_Click");
+				var msm = Get<double[,]>(f, "poleValt2");
+				int highest = 0;
+				for (int i = 0; i < 128; i++)
+					if (msm[0, 128 + i] > msm[0, 128 + highest]) highest = i;
+				Assert.InRange(highest, 91, 126);
+				Assert.True(msm[0, 255] > 0);
+			}
+		}
+
+		[Fact]
+		public void DetailShowsTheBinsAroundAlternansAndZpetTheWholeSpectrum()
+		{
+			using (var f = Spectrum(Recording("rec"), msm: false))
+			{
+				var points = Get<Collection<int>>(f, "prepochodnota");
+				Click(f, "button1_Click");
+				Assert.Equal(27, points.Count);
+				Click(f, "buttonZpet_Click");
+				Assert.Equal(128, points.Count);
+			}
+		}
+
+		[Fact]
+		public void FilterDialogWritesTheCutoffsAndKeepsTheRest()
+		{
+			string jmeno;
+			using (var main = new MainForm()) jmeno = Get<string>(main, "jmeno");
+			var save = new int[22];
+			for (int i = 0; i < 22; i++) save[i] = i + 100;
+			save[0] = 10;
+			save[1] = 30;
+			WriteSave(save);
+			using (var dialog = new Form2(jmeno))
+			{
+				var lower = Get<NumericUpDown>(dialog, "numericDolniKmit");
+				var upper = Get<NumericUpDown>(dialog, "numericHorniKmit");
+				Assert.Equal(new decimal[] { 10, 30 }, new[] { lower.Value, upper.Value });
+				Click(dialog, "buttonPuvodniNastaveni_Click");
+				Assert.Equal(new decimal[] { 12, 26 }, new[] { lower.Value, upper.Value });
+				lower.Value = 16;
+				upper.Value = 16;
+				Assert.Equal(new decimal[] { 15, 16 }, new[] { lower.Value, upper.Value });
+				Click(dialog, "buttonOkFiltr_Click");
+			}
+			save[0] = 15;
+			save[1] = 16;
+			Assert.Equal(save, ReadSave());
+		}
+
+		[Fact]
+		public void SettingsAreSavedReadBackAndReset()
+		{
+			using (var f = new MainForm())
+			{
+				Get<NumericUpDown>(f, "zoom").Value = 3;
+				Get<ToolStripMenuItem>(f, "ModSpekt").Checked = false;
+				Get<ToolStripComboBox>(f, "prah").Text = "40";
+				Click(f, "uložNastaveníToolStripMenuItem_Click");
+			}
+			using (var f = new MainForm())
+			{
+				Assert.Equal(3, Get<NumericUpDown>(f, "zoom").Value);
+				Assert.False(Get<ToolStripMenuItem>(f, "ModSpekt").Checked);
+				Assert.Equal("40", Get<ToolStripComboBox>(f, "prah").Text);
+			}
+			var save = ReadSave();
+			save[0] = 10;
+			save[1] = 30;
+			WriteSave(save);
+			using (var f = new MainForm())
+				Click(f, "původníNastaveníToolStripMenuItem_Click");
+			var reset = new int[22];
+			reset[0] = 10;
+			reset[1] = 30;
+			Assert.Equal(reset, ReadSave());
+		}
+
+		[Fact]
+		public void SavedResultsOpenWithValtKAndSpectrum()
+		{
+			var tws = new double[5800];
+			tws[5 * 256 + 7] = 2.5;
+			for (int i = 0; i < 128; i++) tws[5632 + i] = 270 - i;
+			tws[5790] = 3.25;
+			tws[5791] = 12.5;
+			tws[5799] = 1;
+			string path = Path.GetFullPath("rec.tws");
+			using (var w = new BinaryWriter(File.Create(path)))
+				foreach (double v in tws) w.Write(v);
+			using (var f = new MainForm())
+			{
+				f.Show();
+				Get<TextBox>(f, "výsledek").Text = path;
+				Call(f, "Načtenítws");
+				Call(f, "Otevrenitws");
+				Assert.StartsWith("Valt=" + 3.25 + "uV", Status(f));
+				Assert.Contains("k=" + 12.5, Status(f));
+				Assert.Equal(2.5, Get<double[,]>(f, "poleValt2")[5, 7]);
+				var spectrum = Get<Collection<float>>(f, "prepochodnotanem");
+				Assert.Equal(128, spectrum.Count);
+				Assert.Equal(12.7f, spectrum[127], 4);
+			}
+		}
+
+		[Fact]
+		public void ZoomTwoHalvesThePlottedPoints()
+		{
+			using (var f = Open(Recording("rec")))
+			{
+				var points = Get<Collection<int>>(f, "prepochodnota");
+				Assert.Equal(30000, points.Count);
+				Get<NumericUpDown>(f, "zoom").Value = 2;
+				Assert.Equal(15000, points.Count);
+			}
+		}
 	}
 }
