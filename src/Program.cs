@@ -8,7 +8,6 @@ namespace DetekceTWA
 		[STAThread]
 		public static void Main()
 		{
-			Application.EnableVisualStyles();
 			Application.Run(new DetekceTWA());
 		}
 	}
