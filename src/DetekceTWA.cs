@@ -2108,7 +2108,7 @@ namespace DetekceTWA
 			{
 				for (int i = 0; i < pozicenem.Count; i++)
 				{
-					if (pozice2[0] < (x + hScrollBar1.Value) * z)
+					if (pozice2[0] < (x - 30 + hScrollBar1.Value) * z)
 					{
 						pozice2.RemoveAt(0);
 						pozicenem.RemoveAt(0);
@@ -2202,8 +2202,8 @@ namespace DetekceTWA
 		}
 		/// <summary>
 		/// Checks the block of 129 peaks. Amplitudes must lie within 0.7..1.3 of the median and R-R
-		/// intervals within 150..400 samples. Each failure calls oprava to shift the block past the
-		/// bad beat, which re-runs this check recursively.
+		/// intervals within 0.6..1.6 s (150..400 samples at 250 Hz). Each failure calls oprava to
+		/// shift the block past the bad beat, which re-runs this check recursively.
 		/// </summary>
 		public void test128(float hodnotamedianu)
 		{
@@ -2242,7 +2242,7 @@ namespace DetekceTWA
 					return;
 				}
 
-				if (pozice2[i + 1] - pozice2[i] < 150 || pozice2[i + 1] - pozice2[i] > 400)
+				if (pozice2[i + 1] - pozice2[i] < 3 * (int)fvz / 5 || pozice2[i + 1] - pozice2[i] > 8 * (int)fvz / 5)
 				{
 					pozice = i;
 					oprava(pozice);
@@ -2301,8 +2301,8 @@ namespace DetekceTWA
 				Collection<float> prum2 = new Collection<float>();
 				for (int i = 0; i < 129; i++)
 				{
-					prum2.Add(col[pozicenem[počet + i]]);
-					vrchol2.Add(col[pozicenem[počet + i]]);
+					prum2.Add(col[pozicenem[počet + i + 1]]);
+					vrchol2.Add(col[pozicenem[počet + i + 1]]);
 				}
 				float hodnotamedianu = median(prum2);
 
@@ -2318,7 +2318,8 @@ namespace DetekceTWA
 		}
 		/// <summary>
 		/// Finds the T peak on the first beat. It takes the largest deviation from the ST point
-		/// within 70 samples, skipping the first 20, and applies that same offset to all beats.
+		/// within 0.28 s, skipping the first 0.08 s (70 and 20 samples at 250 Hz), and applies that
+		/// same offset to all beats.
 		/// </summary>
 		public void detekcevrchT()
 		{
@@ -2330,11 +2331,11 @@ namespace DetekceTWA
 			float max = 0;
 			int j = poziceST[0];
 
-			for (; j < poziceST[0] + 70; j++)
+			for (; j < poziceST[0] + 7 * (int)fvz / 25; j++)
 			{
 				pom.Add(xnrealna[j] - xnrealna[poziceST[0]]);
 			}
-			j = 20;
+			j = 2 * (int)fvz / 25;
 			for (; j < pom.Count; j++)
 			{
 				pom[j] = Math.Abs(pom[j]);
@@ -2443,7 +2444,7 @@ namespace DetekceTWA
 				FFT(on1);
 				for (int k = 0; k < 128; k++)
 				{
-					vysl[i, k] = (Math.Abs(xkrealna[k]) / 128);
+					vysl[i, k] = ((float)Math.Sqrt(xkrealna[k] * xkrealna[k] + xkimag[k] * xkimag[k]) / 128);
 				}
 
 				on1.Clear();
@@ -2629,7 +2630,7 @@ namespace DetekceTWA
 				for (int t = 0; t < 128; t++)
 				{
 
-					if (t > pocatek1.Value && t < pocatek1.Value + delka1.Value)
+					if (t > pocatek1.Value && t < pocatek1.Value + delka1.Value && t < 127)
 					{
 						for (int j = 0; j < 60; j++)
 						{
@@ -2641,7 +2642,7 @@ namespace DetekceTWA
 					// simulation is shown.
 					if (zoom.Value == 2)
 					{
-						if (t > pocatek2.Value && t < pocatek2.Value + delka2.Value)
+						if (t > pocatek2.Value && t < pocatek2.Value + delka2.Value && t < 127)
 						{
 
 							for (int j = 0; j < 60; j++)
@@ -2693,7 +2694,7 @@ namespace DetekceTWA
 						FFT(Valt2);
 						for (int k = 0; k < okno; k++)
 						{
-							valid[j, k] = (Math.Abs(xkrealna[k]) / okno);
+							valid[j, k] = ((float)Math.Sqrt(xkrealna[k] * xkrealna[k] + xkimag[k] * xkimag[k]) / okno);
 						}
 
 						Valt2.Clear();
@@ -2703,7 +2704,7 @@ namespace DetekceTWA
 						FFT(imag);
 						for (int k = 0; k < okno; k++)
 						{
-							fft[j, k] = (Math.Abs(xkrealna[k]) / okno);
+							fft[j, k] = ((float)Math.Sqrt(xkrealna[k] * xkrealna[k] + xkimag[k] * xkimag[k]) / okno);
 						}
 						imag.Clear();
 					}
@@ -3730,8 +3731,8 @@ namespace DetekceTWA
 			stop = false;
 			if (bod == true)
 			{
-				// Panel-relative x; find128 adds the scroll offset and multiplies by z to get a
-				// sample index.
+				// Panel-relative x; find128 takes off the 30-pixel margin, adds the scroll offset
+				// and multiplies by z to get a sample index.
 				x = e.X; //souřadnice x bodu na objektu panel, nikoliv celkové okno!
 				Refresh();
 				kresleni();

@@ -56,6 +56,9 @@ namespace DetekceTWA
 			}
 			catch(EndOfStreamException e)
 			{
+			}
+			finally
+			{
 				wr.Close();
 			}
 			// Slots 0 and 1 hold the lower and upper cutoff; zero or negative means unset and
@@ -230,6 +233,9 @@ namespace DetekceTWA
 			}
 			catch (EndOfStreamException e1)
 			{
+			}
+			finally
+			{
 				wr.Close();
 			}
 
@@ -251,16 +257,16 @@ namespace DetekceTWA
 
 		private void numericDolniKmit_ValueChanged(object sender, EventArgs e)
 		{
-			// Keeps the cutoffs apart: lower meeting upper pushes the upper up by one, e.g. 20 and
-			// 20 become 20 and 21.
-			if (this.numericHorniKmit.Value == this.numericDolniKmit.Value)
-				this.numericHorniKmit.Value++;
+			// Keeps the lower cutoff below the upper: lower reaching or passing upper puts the upper
+			// one above it, e.g. 20 and 20 become 20 and 21.
+			if (this.numericHorniKmit.Value <= this.numericDolniKmit.Value)
+				this.numericHorniKmit.Value = this.numericDolniKmit.Value + 1;
 		}
 
 		private void numericHorniKmit_ValueChanged(object sender, EventArgs e)
 		{
-			if (this.numericHorniKmit.Value == this.numericDolniKmit.Value)
-				this.numericDolniKmit.Value--;
+			if (this.numericHorniKmit.Value <= this.numericDolniKmit.Value)
+				this.numericDolniKmit.Value = this.numericHorniKmit.Value - 1;
 		}
 	}
 }

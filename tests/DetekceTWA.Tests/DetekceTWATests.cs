@@ -46,16 +46,17 @@ namespace DetekceTWA.Tests
 
 		/// <summary>
 		/// 250 Hz, beats 200 samples apart: a narrow 1 mV R wave at sample 50 and a 0.3 mV T wave
-		/// peaking at sample 110, every second T raised by alternans mV.
+		/// peaking at sample 110, every second T raised by alternans mV, each T raised by
+		/// sine * sin(2 pi 60 b / 128) mV. Longer beats move the T wave later in proportion.
 		/// </summary>
-		static string Recording(string name, int beats = 150, double alternans = 0, string header = "250\n2\nF\nJana Nováková\n1960\n")
+		static string Recording(string name, int beats = 150, double alternans = 0, string header = "250\n2\nF\nJana Nováková\n1960\n", int length = 200, double sine = 0)
 		{
 			var text = new StringBuilder();
 			var noise = new Random(1);
 			for (int b = 0; b < beats; b++)
-				for (int i = 0; i < 200; i++)
+				for (int i = 0; i < length; i++)
 				{
-					double t = (0.3 + (b % 2) * alternans) * Math.Exp(-Math.Pow((i - 110) / 12.0, 2));
+					double t = (0.3 + (b % 2) * alternans + sine * Math.Sin(2 * Math.PI * 60 * b / 128)) * Math.Exp(-Math.Pow((i - 50 - 0.3 * length) / 12.0, 2));
 					double v = Math.Exp(-Math.Pow((i - 50) / 2.5, 2)) + t + 0.001 * (noise.NextDouble() - 0.5);
 					text.Append(v.ToString("F5")).Append('\n');
 				}
@@ -162,6 +163,25 @@ namespace DetekceTWA.Tests
 				for (int i = 0; i < 128; i++)
 					Assert.InRange(t[i] - r[i], 58, 62);
 			}
+			string path = Recording("tall");
+			var lines = File.ReadAllLines(path);
+			lines[5 * 200 + 50] = "1.5";
+			File.WriteAllLines(path, lines);
+			using (var f = Open(path))
+			{
+				f.startQRS();
+				f.detekceSTcel();
+				Assert.InRange(Get<Collection<int>>(f, "pozice2")[0], 1240, 1260);
+			}
+			using (var f = Open(Recording("slow", header: "500\n2\nF\nJana\n1960\n", length: 500)))
+			{
+				f.startQRS();
+				f.detekceSTcel();
+				var r = Get<Collection<int>>(f, "pozice2");
+				var t = Get<Collection<int>>(f, "poziceST");
+				Assert.Equal(128, t.Count);
+				Assert.InRange(t[0] - r[0], 145, 155);
+			}
 			using (var f = Open(Recording("short", beats: 100)))
 			{
 				f.startQRS();
@@ -204,6 +224,8 @@ namespace DetekceTWA.Tests
 			}
 			using (var f = Spectrum(Recording("rec"), msm: false))
 				Assert.True(Get<double>(f, "k") < 1);
+			using (var f = Spectrum(Recording("sine", sine: 0.02), msm: false))
+				Assert.True(Get<Collection<float>>(f, "prepochodnotanem")[60] > 1);
 		}
 
 		[Fact]
@@ -236,6 +258,8 @@ namespace DetekceTWA.Tests
 				f.startQRS();
 				f.detekceSTcel();
 				Click(f, "spektral_Click");
+				Get<NumericUpDown>(f, "delka1").Value = 130;
+				Click(f, "buttonOk_Click");
 				Get<NumericUpDown>(f, "pocatek1").Value = 90;
 				Get<NumericUpDown>(f, "delka1").Value = 37;
 				Click(f, "buttonOk_Click");
@@ -281,10 +305,12 @@ namespace DetekceTWA.Tests
 				lower.Value = 16;
 				upper.Value = 16;
 				Assert.Equal(new decimal[] { 15, 16 }, new[] { lower.Value, upper.Value });
+				lower.Value = 18;
+				Assert.Equal(19, upper.Value);
 				Click(dialog, "buttonOkFiltr_Click");
 			}
-			save[0] = 15;
-			save[1] = 16;
+			save[0] = 18;
+			save[1] = 19;
 			Assert.Equal(save, ReadSave());
 		}
 
