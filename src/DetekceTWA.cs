@@ -588,7 +588,7 @@ namespace DetekceTWA
 			this.Konec.TabIndex = 3;
 			this.Konec.Text = "Konec";
 			this.Konec.UseVisualStyleBackColor = true;
-			this.Konec.Click += new System.EventHandler(this.button3_Click);
+			this.Konec.Click += new System.EventHandler(this.Konec_Click);
 			// 
 			// výsledek
 			// 
@@ -664,7 +664,7 @@ namespace DetekceTWA
 			this.panel1.Size = new System.Drawing.Size(972, 350);
 			this.panel1.TabIndex = 15;
 			this.panel1.TabStop = true;
-			this.panel1.MouseClick += new System.Windows.Forms.MouseEventHandler(this.panel1_MouseDown);
+			this.panel1.MouseClick += new System.Windows.Forms.MouseEventHandler(this.panel1_MouseClick);
 			// 
 			// hScrollBar1
 			// 
@@ -781,7 +781,7 @@ namespace DetekceTWA
 			this.zaporna.Tag = "";
 			this.zaporna.Text = "Negativní R";
 			this.zaporna.UseVisualStyleBackColor = true;
-			this.zaporna.Click += new System.EventHandler(this.zaporna_CheckedChanged_1);
+			this.zaporna.Click += new System.EventHandler(this.zaporna_Click);
 			// 
 			// spektral
 			// 
@@ -932,7 +932,7 @@ namespace DetekceTWA
 			this.buttonDetail.Text = "Detail";
 			this.buttonDetail.UseVisualStyleBackColor = true;
 			this.buttonDetail.Visible = false;
-			this.buttonDetail.Click += new System.EventHandler(this.button1_Click);
+			this.buttonDetail.Click += new System.EventHandler(this.buttonDetail_Click);
 			// 
 			// buttonZpet
 			// 
@@ -1041,7 +1041,7 @@ namespace DetekceTWA
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Tag = "";
 			this.Text = "Detekce TWA";
-			this.Paint += new System.Windows.Forms.PaintEventHandler(this.pok);
+			this.Paint += new System.Windows.Forms.PaintEventHandler(this.DetekceTWA_Paint);
 			this.menuStrip1.ResumeLayout(false);
 			this.menuStrip1.PerformLayout();
 			this.panel1.ResumeLayout(false);
@@ -1064,7 +1064,7 @@ namespace DetekceTWA
 			if (odeslat == DialogResult.Yes)
 				this.Close();
 		}
-		private void button3_Click(object sender, System.EventArgs e)
+		private void Konec_Click(object sender, System.EventArgs e)
 		{
 			DialogResult odeslat = MessageBox.Show("Opravdu si přejete zavřít?", "Dotaz", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 			if (odeslat == DialogResult.Yes)
@@ -2896,7 +2896,7 @@ namespace DetekceTWA
 		/// Paint handler. It redraws the time plot or the spectrum plus the current MSM row unless
 		/// a handler has set stop to draw itself.
 		/// </summary>
-		private void pok(object sender, System.EventArgs e)
+		private void DetekceTWA_Paint(object sender, System.EventArgs e)
 		{
 			if (stop == false)
 			{
@@ -3725,7 +3725,7 @@ namespace DetekceTWA
 				kresleni();
 			}
 		}
-		private void panel1_MouseDown(object sender, MouseEventArgs e)
+		private void panel1_MouseClick(object sender, MouseEventArgs e)
 		{
 			if (!detekceQRS1) return;
 			stop = false;
@@ -4082,7 +4082,7 @@ namespace DetekceTWA
 		/// reference: vyska shifts the curve so that zero lands on pixel 270, and it is removed
 		/// before drawing.
 		/// </summary>
-		private void button1_Click(object sender, EventArgs e)
+		private void buttonDetail_Click(object sender, EventArgs e)
 		{
 			prepochodnota.Clear();	
 			Collection<float> col2 = new Collection<float>();
@@ -4328,7 +4328,7 @@ namespace DetekceTWA
 			else if (kladna.Checked == true ) kladna.Checked = false;
 		}
 
-		private void zaporna_CheckedChanged_1(object sender, EventArgs e)
+		private void zaporna_Click(object sender, EventArgs e)
 		{
 			if (zaporna.Checked == false)
 			{

@@ -197,7 +197,7 @@ namespace DetekceTWA.Tests
 			{
 				f.startQRS();
 				Click(f, "rucne_Click");
-				Call(f, "panel1_MouseDown", f, new MouseEventArgs(MouseButtons.Left, 1, 900, 100, 0));
+				Call(f, "panel1_MouseClick", f, new MouseEventArgs(MouseButtons.Left, 1, 900, 100, 0));
 				f.detekceSTcel();
 				var r = Get<Collection<int>>(f, "pozice2");
 				Assert.InRange(r[0], 900, 1100);
@@ -278,7 +278,7 @@ namespace DetekceTWA.Tests
 			using (var f = Spectrum(Recording("rec"), msm: false))
 			{
 				var points = Get<Collection<int>>(f, "prepochodnota");
-				Click(f, "button1_Click");
+				Click(f, "buttonDetail_Click");
 				Assert.Equal(27, points.Count);
 				Click(f, "buttonZpet_Click");
 				Assert.Equal(128, points.Count);
