@@ -1500,16 +1500,16 @@ namespace DetekceTWA
 		{
 			filtr.Clear();
 			float Hz = fvz / delka;
-			float Dlouhucho = dolnikmitočet / Hz;
-			float Kratkycho = horníkmitočet / Hz;
+			float dolniBin = dolnikmitočet / Hz;
+			float horniBin = horníkmitočet / Hz;
 
-			float Dlouhucho1 = fvz - dolnikmitočet;
-			float Kratkycho1 = fvz - horníkmitočet;
+			float dolniZrcadlo = fvz - dolnikmitočet;
+			float horniZrcadlo = fvz - horníkmitočet;
 
-			float DlouhodobeHz = Kratkycho1 / Hz;
-			float KratkodobeHz = Dlouhucho1 / Hz;
-			float[] xost1 = new float[delka];
-			float[] xost2 = new float[delka];
+			float horniZrcadloBin = horniZrcadlo / Hz;
+			float dolniZrcadloBin = dolniZrcadlo / Hz;
+			float[] xkrealnaPasmo = new float[delka];
+			float[] xkimagPasmo = new float[delka];
 
 			
 
@@ -1519,27 +1519,27 @@ namespace DetekceTWA
 
 				// The -1/+1 margins make the bounds inclusive even when the cutoff falls between
 				// bins.
-				if (Dlouhucho - 1 < i && Kratkycho + 1 > i)
+				if (dolniBin - 1 < i && horniBin + 1 > i)
 				{
 
-					xost1[i] = xkrealna[i];
-					xost2[i] = xkimag[i];
+					xkrealnaPasmo[i] = xkrealna[i];
+					xkimagPasmo[i] = xkimag[i];
 
 				}
-				if (DlouhodobeHz - 1 < i && KratkodobeHz + 1 > i)
+				if (horniZrcadloBin - 1 < i && dolniZrcadloBin + 1 > i)
 				{
-					xost1[i] = xkrealna[i];
-					xost2[i] = xkimag[i];
+					xkrealnaPasmo[i] = xkrealna[i];
+					xkimagPasmo[i] = xkimag[i];
 
 
 				}
 				i++;
 			}
-			for (i = 0; i < xost1.Length; i++)
+			for (i = 0; i < xkrealnaPasmo.Length; i++)
 			{
 
-				filtr.Add(xost1[i]);
-				filtr.Add(xost2[i]);
+				filtr.Add(xkrealnaPasmo[i]);
+				filtr.Add(xkimagPasmo[i]);
 					
 			}
 
