@@ -3477,14 +3477,13 @@ namespace DetekceTWA
 			g11.DrawString(ksT, drawFont, Brushes.Black, 445, 35);
 		}
 		/// <summary>
-		/// Scales MSM values to pixels. A minimum under 2.5 doubles the scale, above 5 halves it,
-		/// and the axis labels follow. min here equals the maximum value.
+		/// Scales MSM values to pixels. A maximum under 2.5 doubles the scale, above 5 halves it,
+		/// and the axis labels follow.
 		/// </summary>
 		private void prepocetValt(double[] Valt2)
 		{
 			Collection<float> col2 = new Collection<float>();
 			double max = 0;
-            double median = 0;
             double min = 0;
 
 			#region zchova_model_v_delce_dat
@@ -3497,25 +3496,24 @@ namespace DetekceTWA
 				
 			}
 
-			median = max;
+			min = max;
 			for (int i = 0; i < Valt2.Length; i++)
 			{
-				if (median > Valt2[i])
+				if (min > Valt2[i])
 				{
-					median = Valt2[i];
+					min = Valt2[i];
 				}
 			}
-			min = max;
 			#endregion
 			#region zmena_osy
 			float k3 = 50;
 			double[] osaypopis = new double[] {0	,1	,2	,3,	4	,5 };
-			if (min < 2.5)
+			if (max < 2.5)
 			{
 				k3 = 100;
 				for (int i = 0; i < osaypopis.Length; i++) osaypopis[i] = osaypopis[i] * 0.5;
 			}
-			if (min > 5)
+			if (max > 5)
 			{
 				k3 = 25;
 				for (int i = 0; i < osaypopis.Length; i++) osaypopis[i] = osaypopis[i] * 2;
