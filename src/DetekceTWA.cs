@@ -1215,8 +1215,7 @@ namespace DetekceTWA
 			{
 				hlav.Clear();
 				richUdajeZhlavicky.Text =  " Název souboru:  " + nazevsouboru + "\n";
-				bool exists = System.IO.File.Exists(cestakhlavicce);
-				if (exists != true)
+				if (!System.IO.File.Exists(cestakhlavicce))
 					return;
 
 				System.IO.FileStream fs = new FileStream(cestakhlavicce, FileMode.Open);
@@ -1228,8 +1227,7 @@ namespace DetekceTWA
 				radek = reader.ReadLine();
 				while (radek != null)
 				{
-					string sloupec2 = radek;
-					hlav.Add(sloupec2);
+					hlav.Add(radek);
 
 					radek = reader.ReadLine();
 				}
@@ -1341,8 +1339,7 @@ namespace DetekceTWA
 				{
 					// float.Parse uses the current culture, so the decimal separator in the file
 					// must match it.
-					float sloupec2 = float.Parse(radek);
-					col.Add(sloupec2);
+					col.Add(float.Parse(radek));
 
 					radek = reader.ReadLine();
 				}
@@ -1424,7 +1421,6 @@ namespace DetekceTWA
 					pozicenem.Clear();
 					xkimag.Clear();
 					xnrealna.Clear();
-					poleValt2 = null;
 					poleValt2 = new double[22, 256];
 
 					// Works on a copy so the raw samples in col stay intact until detekce replaces
@@ -1622,8 +1618,7 @@ namespace DetekceTWA
 			float pommax = 0;
 			int pommaxpozice = 0;
 			int tepovaodkontrola = 0;
-			int okno2 = 0;
-			okno2 = d / ((int)fvz / 5);
+			int okno2 = d / ((int)fvz / 5);
 
 
 
@@ -2196,8 +2191,7 @@ namespace DetekceTWA
 				max = -500;
 				delkaprum--;
 			}
-			float median = 0;
-			median = serazene[serazene.Count / 2];
+			float median = serazene[serazene.Count / 2];
 			return median;
 		}
 		/// <summary>
@@ -2418,10 +2412,9 @@ namespace DetekceTWA
 		{
 			if (save[6] > 0) zoom.Value = save[6];
 			else zoom.Value = 1;
-			float[,] poleT = new float[128, 60];
 			tepováfrek.Text = "";
 			spektrum = true;
-			poleT = plneniVlnyT();
+			float[,] poleT = plneniVlnyT();
 			spektralvypocet(poleT);
 		}
 
@@ -2512,8 +2505,7 @@ namespace DetekceTWA
 		{
 			stop = false;
 			Refresh();
-			int delka = 8;
-			delka = trackBar1.Value * 2;
+			int delka = trackBar1.Value * 2;
 			double[] Valt2 = new double[256];
 			for (int i = 0; i < 256; i++)
 			{
@@ -2528,9 +2520,8 @@ namespace DetekceTWA
 		
 		private void MSM()
 		{
-			float[,] poleT = new float[128, 60];
-			int delka = 8;
-			delka = trackBar1.Value * 2;
+			float[,] poleT;
+			int delka = trackBar1.Value * 2;
 
 			double[] Valt2;
 			if (!idealprůb.Checked)
@@ -2915,8 +2906,7 @@ namespace DetekceTWA
 					kresleniSpektr();
 					if (ModSpekt.Checked)
 					{
-						int delka = 8;
-						delka = trackBar1.Value * 2;
+						int delka = trackBar1.Value * 2;
 						double[] Valt2 = new double[256];
 						for (int i = 0; i < 256; i++)
 						{
@@ -2932,8 +2922,7 @@ namespace DetekceTWA
 					kresleniSpektr();
 					if (ModSpekt.Checked)
 					{
-						int delka = 8;
-						delka = trackBar1.Value * 2;
+						int delka = trackBar1.Value * 2;
 						double[] Valt2 = new double[256];
 						for (int i = 0; i < 256; i++)
 						{
@@ -2979,8 +2968,7 @@ namespace DetekceTWA
 					hScrollBar1.Visible = false;
 				}
 
-				int offset = hScrollBar1.Value;
-				c = offset;
+				c = hScrollBar1.Value;
 				int panelwidth = panel1.Width - 1;
 				int pocetvzorku = prepochodnota.Count - c;
 
@@ -3219,8 +3207,7 @@ namespace DetekceTWA
 				}
 				i1++;
 			}
-			decimal kz = 0;
-			kz = ((decimal)max - (decimal)min);
+			decimal kz = (decimal)max - (decimal)min;
 			decimal k = 0;
 			if (kz > 0)
 			{
@@ -3684,8 +3671,7 @@ namespace DetekceTWA
 				buttonOk.Enabled = true;
 				stop = false;
 				Refresh();
-				int delka = 8;
-				delka = trackBar1.Value * 2;
+				int delka = trackBar1.Value * 2;
 				double[] Valt2 = new double[256];
 				for (int i = 0; i < 256; i++)
 				{
@@ -3701,7 +3687,7 @@ namespace DetekceTWA
 			{
 				stop = false;
 				// Keeps the relative scroll position across the change in point count.
-				double skrol = (hScrollBar1.Maximum > 0) ? (double)hScrollBar1.Value / (double)hScrollBar1.Maximum : 0;
+				double skrol = (hScrollBar1.Maximum > 0) ? (double)hScrollBar1.Value / hScrollBar1.Maximum : 0;
 				přepočet();
 
 				if (panel1.Width < prepochodnota.Count)
@@ -3967,8 +3953,7 @@ namespace DetekceTWA
 				buttonZpet.Visible = false;
 
 				Refresh();
-				int delka = 8;
-				delka = trackBar1.Value * 2;
+				int delka = trackBar1.Value * 2;
 				double[] Valt2 = new double[256];
 				for (int i = 0; i < 256; i++)
 				{
@@ -3990,8 +3975,7 @@ namespace DetekceTWA
 					buttonZpet.Visible = false;
 					upravaspekter();
 					Refresh();
-					int delka = 8;
-					delka = trackBar1.Value * 2;
+					int delka = trackBar1.Value * 2;
 					double[] Valt2 = new double[256];
 					for (int i = 0; i < 128; i++)
 					{
@@ -4042,8 +4026,7 @@ namespace DetekceTWA
 		{
 			stop = false;
 			Refresh();
-			int delka = 8;
-			delka = trackBar1.Value * 2;
+			int delka = trackBar1.Value * 2;
 			double[] Valt2 = new double[256];
 			buttonOk.Enabled = false;
 			kresleniSpektr();
@@ -4126,8 +4109,7 @@ namespace DetekceTWA
 				prepochodnota.Add((int)prekresli + 10);
 			}
 	
-			int vyska = 0;
-			vyska = 270-prepochodnota[27];
+			int vyska = 270-prepochodnota[27];
 			i = 0;
 			for (; i < col2.Count; i++)
 			{
@@ -4160,8 +4142,7 @@ namespace DetekceTWA
 				buttonDetail.Visible = false;
 				buttonZpet.Visible = true;
 				if (!ModSpekt.Checked) return;
-				int delka = 8;
-				delka = trackBar1.Value * 2;
+				int delka = trackBar1.Value * 2;
 				double[] Valt2 = new double[256];
 				for (i = 0; i < 256; i++)
 				{
@@ -4185,8 +4166,7 @@ namespace DetekceTWA
 					if (prepochodnota[i] > 270) prepochodnota[i] = 270;
 					prepochodnota[i] = 270 - prepochodnota[i];
 				}
-				int delka = 8;
-				delka = trackBar1.Value * 2;
+				int delka = trackBar1.Value * 2;
 				double[] Valt2 = new double[256];
 				for (int i = 0; i < 256; i++)
 				{
@@ -4220,8 +4200,7 @@ namespace DetekceTWA
 
 				tepováfrek.Text += "\n";
 				tepováfrek.Text += "k=" + k;
-				int delka = 8;
-				delka = trackBar1.Value * 2;
+				int delka = trackBar1.Value * 2;
 				double[] Valt2 = new double[256];
 				for (int i = 0; i < 256; i++)
 				{
@@ -4240,8 +4219,7 @@ namespace DetekceTWA
 			buttonOk.Enabled = true;
 			stop = false;
 			Refresh();
-			int delka = 8;
-			delka = trackBar1.Value * 2;
+			int delka = trackBar1.Value * 2;
 			double[] Valt2 = new double[256];
 			for (int i = 0; i < 256; i++)
 			{
@@ -4259,8 +4237,7 @@ namespace DetekceTWA
 			buttonOk.Enabled = true;
 			stop = false;
 			Refresh();
-			int delka = 8;
-			delka = trackBar1.Value * 2;
+			int delka = trackBar1.Value * 2;
 			double[] Valt2 = new double[256];
 			for (int i = 0; i < 256; i++)
 			{
@@ -4278,8 +4255,7 @@ namespace DetekceTWA
 			buttonOk.Enabled = true;
 			stop = false;
 			Refresh();
-			int delka = 8;
-			delka = trackBar1.Value * 2;
+			int delka = trackBar1.Value * 2;
 			double[] Valt2 = new double[256];
 			for (int i = 0; i < 256; i++)
 			{
@@ -4296,8 +4272,7 @@ namespace DetekceTWA
 			buttonOk.Enabled = true;
 			stop = false;
 			Refresh();
-			int delka = 8;
-			delka = trackBar1.Value * 2;
+			int delka = trackBar1.Value * 2;
 			double[] Valt2 = new double[256];
 			for (int i = 0; i < 256; i++)
 			{
@@ -4640,8 +4615,7 @@ namespace DetekceTWA
 						}
 					}
 					
-					int delka = 8;
-					delka = trackBar1.Value * 2;
+					int delka = trackBar1.Value * 2;
 					double[] Valt2 = new double[256];
 					for (int i = 0; i < 256; i++)
 					{
