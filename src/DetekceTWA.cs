@@ -2425,22 +2425,22 @@ namespace DetekceTWA
 		/// </summary>
 		public void spektralvypocet(float[,] poleT)
 		{
-			Collection<float> on1 = new Collection<float>();
+			Collection<float> řadaT = new Collection<float>();
 			float[,] vysl = new float[60, 128];
 			for (int i = 0; i < 60; i++)
 			{
 				for (int j = 0; j < 128; j++)
 				{
-					on1.Add(poleT[j, i]);
+					řadaT.Add(poleT[j, i]);
 				}
 
-				FFT(on1);
+				FFT(řadaT);
 				for (int k = 0; k < 128; k++)
 				{
 					vysl[i, k] = ((float)Math.Sqrt(xkrealna[k] * xkrealna[k] + xkimag[k] * xkimag[k]) / 128);
 				}
 
-				on1.Clear();
+				řadaT.Clear();
 			}
 			float[] enerSpektrum = new float[128];
 			for (int i = 0; i < 128; i++)
@@ -2655,10 +2655,10 @@ namespace DetekceTWA
 
 			float[,] valid = new float[60, okno];
 			float[,] validvysledky = new float[128, okno];
-			Collection<float> Valt2 = new Collection<float>();
+			Collection<float> řadaT = new Collection<float>();
 			float[,] fft = new float[60, okno];
 			float[,] fftvysledky = new float[128, okno];
-			Collection<float> imag = new Collection<float>();
+			Collection<float> řadaVzorec = new Collection<float>();
 
 			#endregion
 			for (int i = 0; i < 128; i++)
@@ -2669,35 +2669,35 @@ namespace DetekceTWA
 					{
 						if (!idealTWA)
 						{
-							if (k + i < 128) Valt2.Add(poleT[k + i, j]);
-							else Valt2.Add(poleT[k + i - 128, j]);
+							if (k + i < 128) řadaT.Add(poleT[k + i, j]);
+							else řadaT.Add(poleT[k + i - 128, j]);
 						}
 						if (idealTWA)
 						{
-							if (k + i < 128) imag.Add(vzorec[k + i, j]);
-							else imag.Add(vzorec[k + i - 128, j]);
+							if (k + i < 128) řadaVzorec.Add(vzorec[k + i, j]);
+							else řadaVzorec.Add(vzorec[k + i - 128, j]);
 						}
 					}
 
 
 					if (!idealTWA)
 					{
-						FFT(Valt2);
+						FFT(řadaT);
 						for (int k = 0; k < okno; k++)
 						{
 							valid[j, k] = ((float)Math.Sqrt(xkrealna[k] * xkrealna[k] + xkimag[k] * xkimag[k]) / okno);
 						}
 
-						Valt2.Clear();
+						řadaT.Clear();
 					}
 					if (idealTWA)
 					{
-						FFT(imag);
+						FFT(řadaVzorec);
 						for (int k = 0; k < okno; k++)
 						{
 							fft[j, k] = ((float)Math.Sqrt(xkrealna[k] * xkrealna[k] + xkimag[k] * xkimag[k]) / okno);
 						}
-						imag.Clear();
+						řadaVzorec.Clear();
 					}
 				}
 				float[] vysledky = new float[okno];
