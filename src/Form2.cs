@@ -41,7 +41,7 @@ namespace DetekceTWA
 			else
 			{
 			FileStream fs = new FileStream(jmeno, FileMode.Open);
-			BinaryReader wr = new BinaryReader(fs);
+			BinaryReader _BinaryReader = new BinaryReader(fs);
 			try
 			{
 				int i = 0;
@@ -49,7 +49,7 @@ namespace DetekceTWA
 				{
 					// Reads 32-bit integers until the end of the file; the exception ends the
 					// loop, so a file longer than 22 values overflows the array instead.
-					save[i] = wr.ReadInt32();
+					save[i] = _BinaryReader.ReadInt32();
 					i++;
 				}
 
@@ -59,7 +59,7 @@ namespace DetekceTWA
 			}
 			finally
 			{
-				wr.Close();
+				_BinaryReader.Close();
 			}
 			// Slots 0 and 1 hold the lower and upper cutoff; zero or negative means unset and
 			// keeps the designer defaults 12 and 26.
@@ -218,7 +218,7 @@ namespace DetekceTWA
 		private void buttonOkFiltr_Click(object sender, EventArgs e)
 		{
 			FileStream fs = new FileStream(jmeno, FileMode.OpenOrCreate);
-			BinaryReader wr = new BinaryReader(fs);
+			BinaryReader _BinaryReader = new BinaryReader(fs);
 			try
 			{
 				int i = 0;
@@ -226,7 +226,7 @@ namespace DetekceTWA
 				{
 					// Existing slots are read back first so the rewrite below keeps every value
 					// other than the two cutoffs in this shared file.
-					save[i] = wr.ReadInt32();
+					save[i] = _BinaryReader.ReadInt32();
 					i++;
 				}
 
@@ -236,11 +236,11 @@ namespace DetekceTWA
 			}
 			finally
 			{
-				wr.Close();
+				_BinaryReader.Close();
 			}
 
 			FileStream fs2 = new FileStream(jmeno, FileMode.Create);
-			BinaryWriter wr2 = new BinaryWriter(fs2);
+			BinaryWriter _BinaryWriter = new BinaryWriter(fs2);
 
 			save[0] = (Int32)(this.numericDolniKmit.Value);
 			save[1] = (Int32)(this.numericHorniKmit.Value);
@@ -248,10 +248,10 @@ namespace DetekceTWA
 			// Always writes all 22 slots, 88 bytes, even when fewer were read.
 			for (int i = 0; i < save.Length; i++)
 			{
-				wr2.Write(save[i]);
+				_BinaryWriter.Write(save[i]);
 			}
 
-			wr2.Close();
+			_BinaryWriter.Close();
 			this.Close();
 		}
 
