@@ -1965,7 +1965,7 @@ namespace DetekceTWA
 			{
 				InitFFTW(delka);
 
-				TestPlan(fplan1); //plán pro IFFT
+				ExecutePlan(fplan1); //plán pro IFFT
 
 				xnrealna.Clear();
 
@@ -2001,7 +2001,7 @@ namespace DetekceTWA
 				InitFFTW(signalproFFT.Count);
 				xkrealna.Clear();
 				xkimag.Clear();
-				TestPlan(fplan2); //plán pro FFT
+				ExecutePlan(fplan2); //plán pro FFT
 				i = 0;
 				for (; i < fout.Length; i++)
 				{
@@ -2017,7 +2017,7 @@ namespace DetekceTWA
 				ex.Message + " (" + ex.GetType().Name + ")'.", "Open...", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
-		public void TestPlan(IntPtr plan)
+		public void ExecutePlan(IntPtr plan)
 		{
 			fftwf.execute(plan);
 		}
