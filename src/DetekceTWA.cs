@@ -1618,7 +1618,7 @@ namespace DetekceTWA
 			float pommax = 0;
 			int pommaxpozice = 0;
 			int tepovaodkontrola = 0;
-			int okno2 = d / ((int)fvz / 5);
+			int okno2 = d / okno;
 
 
 
